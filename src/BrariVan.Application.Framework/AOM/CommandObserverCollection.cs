@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using BrariVan.Utility.Common;
+
+namespace BrariVan.Application.Framework.AOM
+{
+    /// <summary>
+    /// A collection containing all the CommandObservers of a Form
+    /// </summary>
+    public class CommandObserverCollection : Dictionary<string, CommandObserver>
+    {
+        /// <summary>
+        /// No arg constructor.
+        /// </summary>
+        public CommandObserverCollection() : base()
+        {
+        }
+
+        /// <summary>
+        /// Add an <EM>ICommandObserver</EM> to the list of Observers for the command.
+        /// </summary>
+        /// <param name="command">The ApplicationCommand object to which the ICommandObserver is attached.</param>
+        /// <param name="iObserver"><EM>ICommandObserver</EM> object to attach to command.</param>
+        public void Add(ApplicationCommand command, ICommandObserver iObserver)
+        {
+            CommandObserver cO = null;
+
+            if (ContainsKey(command.Name))
+            {
+                cO = this[command.Name];
+            }
+            else
+            {
+                cO = new CommandObserver(command);
+                this.Add(command.Name, cO);
+            }
+
+            cO.Add(iObserver);
+        }
+
+        public void Add(string commandKey, ApplicationCommand command, ICommandObserver iObserver)
+        {
+            CommandObserver cO = null;
+
+            if (ContainsKey(commandKey))
+            {
+                cO = this[commandKey];
+            }
+            else
+            {
+                cO = new CommandObserver(command);
+                this.Add(commandKey, cO);
+            }
+
+            cO.Add(iObserver);
+        }
+
+        /// <summary>
+        /// Disposes all the items in the collection and clears the list.
+        /// </summary>
+        public void Dispose()
+        {
+            foreach (CommandObserver commandObserver in Values)
+            {
+                commandObserver.Dispose();
+            }
+            Clear();
+        }
+
+    }
+
+}

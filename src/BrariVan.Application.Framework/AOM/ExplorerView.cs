@@ -1,0 +1,9 @@
+namespace BrariVan.Application.Framework.AOM
+{
+    public class ExplorerView
+    {
+        public ExplorerView()
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace BrariVan.Application.Framework.AOM
+{
+    public class EditableObjectIdCollection : List<int> 
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+
+namespace BrariVan.Application.Framework.AOM
+{
+    public class ExplorerViewCollection : Dictionary<string, ExplorerView>
+    {
+        #region Indexor
+        public new ExplorerView this[string key]
+        {
+            get
+            {
+                return base[key];
+            }
+            set
+            {
+                this.Add(key, value);
+            }
+        }
+        #endregion
+    }
+}

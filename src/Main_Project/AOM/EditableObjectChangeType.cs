@@ -1,0 +1,10 @@
+namespace BrariVan.Application.Framework.AOM
+{
+    public enum EditableObjectChangeType
+    {
+        Unknown,
+        Create,
+        Update,
+        Delete
+    }
+}
