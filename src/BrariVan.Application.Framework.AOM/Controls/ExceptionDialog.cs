@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Windows.Forms;
 using BrariVan.Framework.ErrorHandling;
-using BrariVan.Core.BOM;
 using BrariVan.Deployment.Common;
 using BrariVan.Utility.Threading;
 using System.Runtime.InteropServices;

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using BrariVan.Core.BOM;
 using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Application.Framework.AOM

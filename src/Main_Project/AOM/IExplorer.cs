@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using BrariVan.Core.BOM;
 
 namespace BrariVan.Application.Framework.AOM
 {

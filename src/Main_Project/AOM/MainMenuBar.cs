@@ -1,5 +1,4 @@
 using System;
-using BrariVan.Framework.Resources;
 using System.Windows.Forms;
 
 namespace BrariVan.Application.Framework.AOM

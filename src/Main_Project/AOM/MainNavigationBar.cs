@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using BrariVan.Framework.Resources;
 
 namespace BrariVan.Application.Framework.AOM
 {

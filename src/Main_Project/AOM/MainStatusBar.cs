@@ -1,5 +1,4 @@
 using System;
-using BrariVan.Framework.Resources;
 
 namespace BrariVan.Application.Framework.AOM
 {

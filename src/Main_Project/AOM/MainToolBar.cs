@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using BrariVan.Framework.Resources;
 
 namespace BrariVan.Application.Framework.AOM
 {

@@ -1,8 +1,6 @@
 using System;
 using BrariVan.Utility.Common.Logging;
 using BrariVan.Utility.Common;
-using BrariVan.Framework.ExceptionHandling;
-using BrariVan.Framework.Resources;
 using System.Windows.Forms;
 
 namespace BrariVan.Application.Framework.AOM

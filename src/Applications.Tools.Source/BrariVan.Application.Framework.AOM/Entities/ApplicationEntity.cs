@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BrariVan.Core.BOM;
 using System.Windows.Forms;
 
 namespace BrariVan.Application.Framework.AOM
