@@ -564,7 +564,7 @@ namespace BrariVan.Application.Framework.AOM
                         BeforeActiveExplorerChanged(null, new ExplorerEventArgs(newActiveExplorer));
                     }
 
-					if (previousActiveExplorer != null && 
+					if (previousActiveExplorer != null && newActiveExplorer != null &&
 						previousActiveExplorer.WindowName.Equals(newActiveExplorer.WindowName) == false && 
 						previousActiveExplorer.CommandBars.ParentForm == newActiveExplorer.CommandBars.ParentForm)
 					{
@@ -929,6 +929,11 @@ namespace BrariVan.Application.Framework.AOM
           return _cache;
         }
       }
+
+      /// <summary>
+      /// <b>The cache of editors created ahead of their use.</b>
+      /// </summary>
+      public static PrecreatedEditorsCache PrecreatedEditorsCache { get; } = new PrecreatedEditorsCache();
 
       /// <summary>
       /// <b>Finds an opened editor by its window identifier.</b>

@@ -422,6 +422,11 @@ namespace BrariVan.Application.Framework.AOM
 		/// <param name="command"></param>
 		public void AssociateCommand(ApplicationCommand command)
 		{
+			Click += delegate(object sender, ItemEventArgs e) { command.Execute(sender); };
+			command.CommandStateChange += delegate(object sender, ItemEnableEventArgs e) { Enabled = e.IsEnabled; };
+			command.CommandVisibilityChange += delegate(object sender, ItemVisibilityEventArgs e) { Visible = e.IsVisible; };
+			Enabled = command.Enabled;
+			Visible = command.Visible;
 		}
 		#endregion
 

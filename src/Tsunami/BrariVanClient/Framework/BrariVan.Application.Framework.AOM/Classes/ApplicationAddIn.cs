@@ -305,7 +305,7 @@ namespace BrariVan.Application.Framework.AOM
 
         private string _friendlyName = DefaultFriendlyName;
         private string _name = "";
-        private string _localizedName = "";
+        private string _localizedName;
         private string _description;
         private ApplicationItem _contentItem;
 
