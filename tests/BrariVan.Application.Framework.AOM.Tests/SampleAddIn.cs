@@ -193,7 +193,19 @@ namespace BrariVan.Application.TechnicianClient.AddIn.Inventory
         public void Save() { }
         public void Delete() { }
 
-        void IWindow.Activate() { IsActivated = true; Show(); Activate(); }
+        private bool _activating;
+
+        /// <summary>Shows the form and raises Activated, as a window system does on activation.</summary>
+        void IWindow.Activate()
+        {
+            if (_activating) return;
+            _activating = true;
+            Show();
+            OnActivated(EventArgs.Empty);
+            IsActivated = true;
+            _activating = false;
+        }
+
         public void Activate(bool raiseActivatedEvent) { IsActivated = true; }
         void IWindow.Deactivate() { IsActivated = false; }
         public void Deactivate(bool raiseDeactivatedEvent) { IsActivated = false; }

@@ -85,7 +85,11 @@ namespace BrariVan.Application.Framework.AOM.Tests
         /// <summary>Leaves TDE as a fresh process has it.</summary>
         public void Dispose()
         {
-            TDE.Session.Close();
+            if (TDE.Session != null)
+            {
+                TDE.Session.Close();
+            }
+            SetStatic(typeof(TDE), "_session", new ApplicationSession());
             SetStatic(typeof(TDE), "_isInitialized", false);
             SetStatic(typeof(TDE), "_isRunning", false);
             SetStatic(typeof(TDE), "_isExiting", false);
