@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -165,6 +166,20 @@ namespace BrariVan.Application.Framework.AOM.Tests
                 TextWriterTraceListener listener = new TextWriterTraceListener(log);
                 Trace.Listeners.Add(listener);
                 TestEnvironment.SetStatic(typeof(TDE), "_isExiting", true);
+                bool opened = false;
+                System.Windows.Forms.Timer guard = new System.Windows.Forms.Timer { Interval = 50 };
+                guard.Tick += delegate
+                {
+                    foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        if (form is ExceptionDialog)
+                        {
+                            opened = true;
+                            form.Close();
+                        }
+                    }
+                };
+                guard.Start();
                 try
                 {
                     TDE.ShowErrorDialog(new InvalidOperationException("late failure"));
@@ -174,9 +189,10 @@ namespace BrariVan.Application.Framework.AOM.Tests
                 finally
                 {
                     Trace.Listeners.Remove(listener);
+                    guard.Dispose();
                 }
 
-                Assert.Empty(System.Windows.Forms.Application.OpenForms);
+                Assert.False(opened);
                 string written = log.ToString();
                 Assert.Contains("late failure", written);
                 Assert.Contains("Error during application exit: AOM.006", written);

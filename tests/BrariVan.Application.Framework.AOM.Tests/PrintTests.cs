@@ -40,7 +40,7 @@ namespace BrariVan.Application.Framework.AOM.Tests
             document.PrintPage += (s, e) => perPage = (int)Math.Ceiling(e.MarginBounds.Height / (font ?? new Font("Arial", 10)).GetHeight(e.Graphics));
             RecordingReader text = new RecordingReader(string.Join("\n", Enumerable.Range(1, lineCount).Select(i => "line " + i)));
 
-            ModalDialog.Handle(f => true, f => AllButtons(f).First(b => b.Text == "OK").PerformClick(), () =>
+            ModalDialog.Handle(f => f.GetType().FullName.StartsWith("System.Windows.Forms.CommonDialog"), f => AllButtons(f).First(b => b.Text == "OK").PerformClick(), () =>
             {
                 if (font == null)
                 {

@@ -113,6 +113,11 @@ namespace BrariVan.Application.Framework.AOM.Tests
             {
                 SetStatic(typeof(TDE), eventName, null);
             }
+            foreach (string key in new[] { "BrariVan.ConfigurationFile", "BrariVan.SecurityFile", "BrariVan.LabelsFile",
+                "BrariVan.MailPickupDirectory", "BrariVan.Database" })
+            {
+                SetSetting(key, null);
+            }
             Directory.Delete(Folder, true);
         }
     }
