@@ -1,6 +1,5 @@
 using System;
 using BrariVan.Framework.ErrorHandling;
-using BrariVan.Utility.Common.Logging;
 
 namespace BrariVan.Application.Framework.AOM
 {
