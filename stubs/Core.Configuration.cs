@@ -169,15 +169,7 @@ namespace BrariVan.Core.Configuration
         {
             XElement replacement = new XElement(section.Element);
             replacement.SetAttributeValue("name", locator.SectionName);
-            XElement existing = FindRoot(locator.SectionName);
-            if (existing == null)
-            {
-                _document.Root.Add(replacement);
-            }
-            else
-            {
-                existing.ReplaceWith(replacement);
-            }
+            ConfigurationSection.ReplaceOrAdd(_document.Root, replacement);
             _document.Save(_path);
         }
 
@@ -289,11 +281,16 @@ namespace BrariVan.Core.Configuration
         /// <summary>Replaces the subsection of the same name or adds it.</summary>
         public void SetSubsection(ConfigurationSection section)
         {
-            XElement replacement = new XElement(section.Element);
-            XElement existing = _element.Elements("section").FirstOrDefault(e => (string)e.Attribute("name") == section.Name);
+            ReplaceOrAdd(_element, new XElement(section.Element));
+        }
+
+        /// <summary>Replaces the child section named as the replacement, or adds it.</summary>
+        internal static void ReplaceOrAdd(XElement parent, XElement replacement)
+        {
+            XElement existing = parent.Elements("section").FirstOrDefault(e => (string)e.Attribute("name") == (string)replacement.Attribute("name"));
             if (existing == null)
             {
-                _element.Add(replacement);
+                parent.Add(replacement);
             }
             else
             {

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using BrariVan.Application.TechnicianClient.AddIn.Inventory;
@@ -185,7 +184,7 @@ namespace BrariVan.Application.Framework.AOM.Tests
                 try
                 {
                     string caption = null, text = null;
-                    ModalDialog.Handle(f => f.Text.StartsWith("TC - "), f => { caption = f.Text; text = AllText(f); },
+                    ModalDialog.Handle(f => f.Text.StartsWith("TC - "), f => { caption = f.Text; text = ModalDialog.AllText(f); },
                         () => addIn.ShowDialog(200, 201, MessageBoxButtons.OK, MessageBoxIcon.Information, 5));
                     Assert.Equal("TC - Assets", caption);
                     Assert.Contains("Saved 5 assets", text);
@@ -210,14 +209,6 @@ namespace BrariVan.Application.Framework.AOM.Tests
                 Assert.Equal("Inventory add-in", addIn.LocalizedName);
                 Assert.Equal("Assets", addIn.Modules[ApplicationIntegration.InventoryModuleName].LocalizedName);
             }
-        }
-
-        /// <summary>The texts a form shows: its controls' and those it draws itself (Mono's message box).</summary>
-        internal static string AllText(Control control)
-        {
-            return control.Text + " " + string.Join(" ", control.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
-                .Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(control))) + " " +
-                string.Join(" ", control.Controls.Cast<Control>().Select(AllText));
         }
     }
 }

@@ -95,7 +95,7 @@ namespace BrariVan.Application.Framework.AOM.Tests
                 string details = null, clipboard = null;
                 ModalDialog.Handle(f => f is ExceptionDialog, f =>
                 {
-                    ModalDialog.Handle(d => d is ErrorDetailsDialog, d => details = AddInTests.AllText(d), () => ClickLink(f, "viewErrorDetailsLinkLabel"));
+                    ModalDialog.Handle(d => d is ErrorDetailsDialog, d => details = ModalDialog.AllText(d), () => ClickLink(f, "viewErrorDetailsLinkLabel"));
                     ClickLink(f, "copyToClipboardLinkLabel");
                     clipboard = Clipboard.GetText();
                 }, () => TDE.ShowErrorDialog(NestedFailure()));

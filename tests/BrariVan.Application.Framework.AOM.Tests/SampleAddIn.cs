@@ -23,8 +23,6 @@ namespace BrariVan.Application.TechnicianClient.AddIn.Inventory
         {
             AddModule(new InventoryModule(this));
         }
-
-        public new void ShowStatus(int id, params object[] args) { base.ShowStatus(id, args); }
     }
 
     public class UnlicensedAddIn : InventoryAddIn

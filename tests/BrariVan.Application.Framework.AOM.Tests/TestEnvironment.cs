@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -174,6 +175,14 @@ namespace BrariVan.Application.Framework.AOM.Tests
             {
                 throw new Exception("Dialog check failed: " + failure.Message, failure);
             }
+        }
+
+        /// <summary>The texts a form shows: its controls' and those it draws itself (Mono's message box).</summary>
+        internal static string AllText(Control control)
+        {
+            return control.Text + " " + string.Join(" ", control.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                .Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(control))) + " " +
+                string.Join(" ", control.Controls.Cast<Control>().Select(AllText));
         }
 
         /// <summary>Finds a control by name in a form.</summary>
