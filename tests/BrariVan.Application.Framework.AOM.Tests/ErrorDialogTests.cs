@@ -46,16 +46,32 @@ namespace BrariVan.Application.Framework.AOM.Tests
         public void ShowErrorDialog_ShowsSummaryIdAndInnermostMessage()
         {
             using (new TestEnvironment())
+            using (StringWriter log = new StringWriter())
             {
                 Dictionary<string, string> shown = new Dictionary<string, string>();
-                ModalDialog.Handle(f => f is ExceptionDialog, f =>
+                TextWriterTraceListener listener = new TextWriterTraceListener(log);
+                Trace.Listeners.Add(listener);
+                try
                 {
-                    shown["title"] = f.Text;
-                    shown["summary"] = Memo(f, "errorSummaryMemo");
-                    shown["id"] = Memo(f, "errorIdMemo");
-                    shown["description"] = Memo(f, "errorDescriptionMemo");
-                    shown["ok"] = ModalDialog.Find<Button>(f, "okButton").Text;
-                }, () => TDE.ShowErrorDialog(NestedFailure()));
+                    ModalDialog.Handle(f => f is ExceptionDialog, f =>
+                    {
+                        shown["title"] = f.Text;
+                        shown["summary"] = Memo(f, "errorSummaryMemo");
+                        shown["id"] = Memo(f, "errorIdMemo");
+                        shown["description"] = Memo(f, "errorDescriptionMemo");
+                        shown["ok"] = ModalDialog.Find<Button>(f, "okButton").Text;
+                    }, () => TDE.ShowErrorDialog(NestedFailure()));
+                }
+                finally
+                {
+                    Trace.Listeners.Remove(listener);
+                }
+                // Measuring the memos ran to its end, where it releases its device context: under Mono, DrawText
+                // measures nothing and the dialog logs that. Had it stopped halfway, this collection would end a host
+                // that does not swallow finalizer failures as the test host does.
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.Contains("DrawText() failed", log.ToString());
 
                 Assert.Equal("Application Error", shown["title"]);
                 Assert.Equal("Could not create instance of type: AssetEditor", shown["summary"]);
