@@ -437,7 +437,7 @@ namespace BrariVan.Application.Framework.AOM
                     if (ValueUtility.IsEmptyOrNullString(ClickOnceUpdateLocation))
                     {
                         string applicationPath = Path.GetDirectoryName(Application.ExecutablePath);
-                        _bootstrapperLocation = Path.Combine(applicationPath, "..\\");
+                        _bootstrapperLocation = Path.Combine(applicationPath, ".." + Path.DirectorySeparatorChar);
                         _bootstrapperLocation = Path.GetFullPath(_bootstrapperLocation);
                     }
                     else

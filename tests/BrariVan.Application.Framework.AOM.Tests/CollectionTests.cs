@@ -92,6 +92,11 @@ namespace BrariVan.Application.Framework.AOM.Tests
             list.Add(item);
             Assert.Equal(new[] { item }, view);
             Assert.Equal("parent", view.Parent);
+            MenuBarItem other = new MenuBarItem("Close", "Close");
+            ItemCollectionBase<MenuBarItem> target = new ItemCollectionBase<MenuBarItem> { other };
+            list.CopyTo(target);
+            list.CopyTo(target, 2);
+            Assert.Equal(new[] { item, other, item }, target);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -42,16 +43,27 @@ namespace BrariVan.Application.Framework.AOM.Tests
                 Assert.Equal("on", Scalar(TDE.GetSharedDbConnection(), "SHOW default_transaction_read_only"));
 
                 InventoryAddIn addIn = new InventoryAddIn();
+                InventoryAddIn unusedAddIn = new InventoryAddIn();
+                typeof(ApplicationAddIn).GetProperty("Name").SetValue(unusedAddIn, "Unused");
+                TDE.AddIns.Add(addIn);
+                TDE.AddIns.Add(unusedAddIn);
                 IDbConnection addInConnection = addIn.AddInDBSession.GetDatabaseConnection();
                 Scalar(addInConnection, "CREATE TEMP TABLE addin_write (id int)");
                 Assert.Equal(0L, Scalar(addInConnection, "SELECT count(*) FROM addin_write"));
-                addIn.Dispose();
-                Assert.Equal(ConnectionState.Closed, addInConnection.State);
 
                 BrariVan.Core.DataAccess.DBSession shared = TDE.SharedDbSession;
                 TDE.Quit();
                 Assert.False(shared.IsConnected);
                 Assert.Null(TDE.Credentials);
+
+                // Signed out, the add-ins are disposed without opening a session for the one that never used it.
+                HashSet<object> disposed = new HashSet<object>();
+                unusedAddIn.Disposed += (sender, e) => disposed.Add(sender);
+                addIn.Disposed += (sender, e) => disposed.Add(sender);
+                TDE.AddIns.Dispose();
+                Assert.Equal(2, disposed.Count);
+                Assert.Equal(ConnectionState.Closed, addInConnection.State);
+                Assert.Empty(TDE.AddIns);
             }
         }
 

@@ -123,7 +123,7 @@ static class RestartProbe
                 Assert.Equal("/var/cache/brarivan", TDE.ClientDataCacheRootPath);
 
                 string executableFolder = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
-                Assert.Equal(Path.GetFullPath(Path.Combine(executableFolder, "..\\")), TDE.BootstrapperLocation);
+                Assert.Equal(Directory.GetParent(executableFolder).FullName + Path.DirectorySeparatorChar, TDE.BootstrapperLocation);
             }
 
             using (TestEnvironment environment = new TestEnvironment())

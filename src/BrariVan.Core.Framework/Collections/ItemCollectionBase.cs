@@ -94,20 +94,8 @@ namespace BrariVan.Application.Framework.AOM
         /// <param name="index">The index of the item in the collection.</param>
         public virtual void CopyTo(ItemCollectionBase<T> col, int index)
         {
-            if (index == 0)
-            {
-                // If Index equal zero means the Collection was not initialise yet
-                // Thats why this method is called, to get the reference of the
-                // collection already in memmory.
-                col = new ItemCollectionBase<T>(this.Parent, col);
-            }
-            else
-            {
-                col = new ItemCollectionBase<T>(this.Parent);
-
-                foreach(T item in base.Items)
-                    col.Add(item);
-            }
+            foreach(T item in base.Items)
+                col.Insert(index++, item);
         }
 
         /// <summary>

@@ -108,7 +108,7 @@ namespace BrariVan.Application.Framework.AOM
 
             ContentItem = null;
 
-            if (AddInDBSession != null)
+            if (_addInDBSession != null)
             {
                 AddInDBSession.Close();
                 AddInDBSession = null;
