@@ -60,7 +60,7 @@ namespace BrariVan.Core.Configuration
         {
             get
             {
-                return Settings.Get("BrariVan.ClientDataCacheRoot") ??
+                return Settings.Get("BrariVan.ClientDataCacheRoot") != null ? Settings.GetPath("BrariVan.ClientDataCacheRoot") :
                     Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BrariVan"), "Cache");
             }
         }

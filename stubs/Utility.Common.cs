@@ -117,7 +117,7 @@ namespace BrariVan.Utility.Common
         #region Public Methods
 
         /// <summary>
-        /// Snapshots the target's instance fields.
+        /// Snapshots the target's instance fields, except its event subscribers (fields of delegate type).
         /// </summary>
         public void BeginEdit()
         {
@@ -126,7 +126,10 @@ namespace BrariVan.Utility.Common
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    _snapshot[field] = field.GetValue(_target);
+                    if (!typeof(Delegate).IsAssignableFrom(field.FieldType))
+                    {
+                        _snapshot[field] = field.GetValue(_target);
+                    }
                 }
             }
         }
