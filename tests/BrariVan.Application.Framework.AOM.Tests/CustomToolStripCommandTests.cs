@@ -48,23 +48,16 @@ namespace BrariVan.Application.Framework.AOM.Tests
         {
             using (new TestEnvironment())
             using (ConsoleForm console = new ConsoleForm())
-            using (StringWriter log = new StringWriter())
             {
                 ActivateInventoryExplorer(console);
-                TextWriterTraceListener listener = new TextWriterTraceListener(log);
-                Trace.Listeners.Add(listener);
-                try
+                string logged = TestEnvironment.CaptureLog(() =>
                 {
                     new CustomToolStripCommand { CommandPath = "http://localhost:1/assets", Parameters = "name={DisplayName}" }.Execute();
                     new CustomToolStripCommand { CommandPath = "http://localhost:1/assets?a=1", Parameters = "&name={DisplayName}" }.Execute();
-                }
-                finally
-                {
-                    Trace.Listeners.Remove(listener);
-                }
+                });
 
-                Assert.Contains("Command Path = 'http://localhost:1/assets?name=Laptop%207'", log.ToString());
-                Assert.Contains("Command Path = 'http://localhost:1/assets?a=1&name=Laptop%207'", log.ToString());
+                Assert.Contains("Command Path = 'http://localhost:1/assets?name=Laptop%207'", logged);
+                Assert.Contains("Command Path = 'http://localhost:1/assets?a=1&name=Laptop%207'", logged);
             }
         }
 

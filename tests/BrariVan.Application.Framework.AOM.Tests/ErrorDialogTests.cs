@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -46,32 +45,22 @@ namespace BrariVan.Application.Framework.AOM.Tests
         public void ShowErrorDialog_ShowsSummaryIdAndInnermostMessage()
         {
             using (new TestEnvironment())
-            using (StringWriter log = new StringWriter())
             {
                 Dictionary<string, string> shown = new Dictionary<string, string>();
-                TextWriterTraceListener listener = new TextWriterTraceListener(log);
-                Trace.Listeners.Add(listener);
-                try
+                string logged = TestEnvironment.CaptureLog(() => ModalDialog.Handle(f => f is ExceptionDialog, f =>
                 {
-                    ModalDialog.Handle(f => f is ExceptionDialog, f =>
-                    {
-                        shown["title"] = f.Text;
-                        shown["summary"] = Memo(f, "errorSummaryMemo");
-                        shown["id"] = Memo(f, "errorIdMemo");
-                        shown["description"] = Memo(f, "errorDescriptionMemo");
-                        shown["ok"] = ModalDialog.Find<Button>(f, "okButton").Text;
-                    }, () => TDE.ShowErrorDialog(NestedFailure()));
-                }
-                finally
-                {
-                    Trace.Listeners.Remove(listener);
-                }
+                    shown["title"] = f.Text;
+                    shown["summary"] = Memo(f, "errorSummaryMemo");
+                    shown["id"] = Memo(f, "errorIdMemo");
+                    shown["description"] = Memo(f, "errorDescriptionMemo");
+                    shown["ok"] = ModalDialog.Find<Button>(f, "okButton").Text;
+                }, () => TDE.ShowErrorDialog(NestedFailure())));
                 // Measuring the memos ran to its end, where it releases its device context: under Mono, DrawText
                 // measures nothing and the dialog logs that. Had it stopped halfway, this collection would end a host
                 // that does not swallow finalizer failures as the test host does.
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
-                Assert.Contains("DrawText() failed", log.ToString());
+                Assert.Contains("DrawText() failed", logged);
 
                 Assert.Equal("Application Error", shown["title"]);
                 Assert.Equal("Could not create instance of type: AssetEditor", shown["summary"]);
@@ -177,13 +166,10 @@ namespace BrariVan.Application.Framework.AOM.Tests
         public void ShowErrorDialog_WhileExitingOnlyLogs()
         {
             using (new TestEnvironment())
-            using (StringWriter log = new StringWriter())
+            using (System.Windows.Forms.Timer guard = new System.Windows.Forms.Timer { Interval = 50 })
             {
-                TextWriterTraceListener listener = new TextWriterTraceListener(log);
-                Trace.Listeners.Add(listener);
                 TestEnvironment.SetStatic(typeof(TDE), "_isExiting", true);
                 bool opened = false;
-                System.Windows.Forms.Timer guard = new System.Windows.Forms.Timer { Interval = 50 };
                 guard.Tick += delegate
                 {
                     foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
@@ -196,20 +182,14 @@ namespace BrariVan.Application.Framework.AOM.Tests
                     }
                 };
                 guard.Start();
-                try
+                string written = TestEnvironment.CaptureLog(() =>
                 {
                     TDE.ShowErrorDialog(new InvalidOperationException("late failure"));
                     TDE.ShowErrorDialog(ApplicationErrorCode.InvalidSession, "p");
                     TDE.ShowErrorDialog(new InvalidOperationException("last failure"), ApplicationErrorCode.InvalidSession);
-                }
-                finally
-                {
-                    Trace.Listeners.Remove(listener);
-                    guard.Dispose();
-                }
+                });
 
                 Assert.False(opened);
-                string written = log.ToString();
                 Assert.Contains("late failure", written);
                 Assert.Contains("Error during application exit: AOM.006", written);
                 Assert.Contains("last failure", written);

@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -75,6 +76,25 @@ namespace BrariVan.Application.Framework.AOM.Tests
         public static void SetStatic(Type type, string field, object value)
         {
             type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+        }
+
+        /// <summary>Runs an action and returns what it logged.</summary>
+        public static string CaptureLog(Action action)
+        {
+            using (StringWriter log = new StringWriter())
+            {
+                TextWriterTraceListener listener = new TextWriterTraceListener(log);
+                Trace.Listeners.Add(listener);
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    Trace.Listeners.Remove(listener);
+                }
+                return log.ToString();
+            }
         }
 
         /// <summary>Begins behind the licence check, as the licence server's stand-in always refuses.</summary>
