@@ -14,7 +14,7 @@ namespace BrariVan.Application.Framework.AOM
             }
             set
             {
-                this.Add(key, value);
+                base[key] = value;
             }
         }
         #endregion

@@ -44,6 +44,20 @@ namespace BrariVan.Application.Framework.AOM.Tests
         }
 
         [Fact]
+        public void EntitiesAndExplorerViews_IndexerReplacesTheValueOfAnExistingKey()
+        {
+            AssetEntity replacement = new AssetEntity("asset-7b");
+            EntityCollection entities = new EntityCollection { ["asset-7"] = new AssetEntity("asset-7") };
+            entities["asset-7"] = replacement;
+            ExplorerView view = new ExplorerView();
+            ExplorerViewCollection views = new ExplorerViewCollection { ["All"] = new ExplorerView() };
+            views["All"] = view;
+
+            Assert.Same(replacement, Assert.Single(entities).Value);
+            Assert.Same(view, Assert.Single(views).Value);
+        }
+
+        [Fact]
         public void EntitySearchItems_ReplaceBySameKeyAndFindByDisplayName()
         {
             EntitySearchItemCollection items = new EntitySearchItemCollection();

@@ -54,10 +54,12 @@ namespace BrariVan.Application.Framework.AOM.Tests
                 {
                     new CustomToolStripCommand { CommandPath = "http://localhost:1/assets", Parameters = "name={DisplayName}" }.Execute();
                     new CustomToolStripCommand { CommandPath = "http://localhost:1/assets?a=1", Parameters = "&name={DisplayName}" }.Execute();
+                    new CustomToolStripCommand { CommandPath = "https://localhost:1/assets", Parameters = "name={DisplayName}" }.Execute();
                 });
 
                 Assert.Contains("Command Path = 'http://localhost:1/assets?name=Laptop%207'", logged);
                 Assert.Contains("Command Path = 'http://localhost:1/assets?a=1&name=Laptop%207'", logged);
+                Assert.Contains("Command Path = 'https://localhost:1/assets?name=Laptop%207'", logged);
             }
         }
 
@@ -67,6 +69,8 @@ namespace BrariVan.Application.Framework.AOM.Tests
             Assert.Equal("audit.exe", new CustomToolStripCommand { CommandPath = @"C:\Tools\audit.exe" }.CommandName);
             Assert.Equal("lookup", new CustomToolStripCommand { CommandPath = "http://intranet/tools/lookup" }.CommandName);
             Assert.True(new CustomToolStripCommand { CommandPath = "http://intranet/tools/lookup" }.IsWebURL());
+            Assert.Equal("lookup", new CustomToolStripCommand { CommandPath = "https://intranet/tools/lookup" }.CommandName);
+            Assert.Equal("Lookup", new CustomToolStripCommand { CommandPath = "HTTP://Intranet/Tools/Lookup" }.CommandName);
             Assert.Equal("Named", new CustomToolStripCommand { CommandName = "Named", CommandPath = @"C:\Tools\audit.exe" }.CommandName);
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using BrariVan.Application.TechnicianClient.AddIn.Inventory;
 using BrariVan.Core.BOM.Notification;
 using BrariVan.Core.SessionManagement;
@@ -64,6 +65,12 @@ namespace BrariVan.Application.Framework.AOM.Tests
                 Assert.Equal(2, disposed.Count);
                 Assert.Equal(ConnectionState.Closed, addInConnection.State);
                 Assert.Empty(TDE.AddIns);
+
+                // Collected without Dispose, an add-in raises no Disposed from the finalizer thread.
+                InventoryAddIn collected = new InventoryAddIn();
+                collected.Disposed += (sender, e) => disposed.Add(sender);
+                typeof(ApplicationAddIn).GetMethod("Finalize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(collected, null);
+                Assert.DoesNotContain(collected, disposed);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using BrariVan.Application.TechnicianClient.AddIn.Dashboard;
 using BrariVan.Application.TechnicianClient.AddIn.Inventory;
 using Xunit;
 
@@ -113,6 +114,12 @@ namespace BrariVan.Application.Framework.AOM.Tests
 
                 Assert.Same(addIn, TDE.Integration.InventoryAddIn);
                 Assert.Null(TDE.Integration.HelpDeskAddIn);
+                Assert.Null(TDE.Integration.HomePageModule);
+                DashboardAddIn dashboard = new DashboardAddIn();
+                dashboard.Initialize(new BrariVan.Core.Configuration.ConfigurationSection("Dashboard"));
+                TDE.AddIns.Add(dashboard);
+                dashboard.LoadModules();
+                Assert.Same(dashboard.Modules[ApplicationIntegration.HomePageModuleName], TDE.Integration.HomePageModule);
                 Assert.Equal("NewAsset", TDE.Integration.NewAssetCommand.Name);
                 Assert.NotSame(TDE.Integration.NewAssetCommand, TDE.Integration.NewAssetCommand);
                 TDE.Integration.ShowHelpAboutDialog();

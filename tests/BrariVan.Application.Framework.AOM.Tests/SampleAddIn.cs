@@ -215,3 +215,14 @@ namespace BrariVan.Application.TechnicianClient.AddIn.Inventory
         }
     }
 }
+
+namespace BrariVan.Application.TechnicianClient.AddIn.Dashboard
+{
+    public class DashboardAddIn : Inventory.InventoryAddIn
+    {
+        public override void LoadModules()
+        {
+            AddModule(new Inventory.InventoryModule(ApplicationIntegration.HomePageModuleName, this));
+        }
+    }
+}

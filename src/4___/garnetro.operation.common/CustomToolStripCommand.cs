@@ -522,7 +522,7 @@ namespace BrariVan.Application.Framework.AOM
         #region public methods
         public bool IsWebURL()
         {
-            return ((!string.IsNullOrEmpty(_commandPath)) && (_commandPath.StartsWith("http://")));
+            return ((!string.IsNullOrEmpty(_commandPath)) && (_commandPath.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || _commandPath.StartsWith("https://", StringComparison.OrdinalIgnoreCase)));
         }
 
         /// <summary>

@@ -225,8 +225,8 @@ namespace BrariVan.Application.Framework.AOM
 		/// </summary>
 		public ApplicationModule HomePageModule {
 			get {
-				if (HelpDeskAddIn != null && HelpDeskAddIn.Modules.ContainsKey(HomePageModuleName)) {
-					return HelpDeskAddIn.Modules[HomePageModuleName];
+				if (DashboardAddIn != null && DashboardAddIn.Modules.ContainsKey(HomePageModuleName)) {
+					return DashboardAddIn.Modules[HomePageModuleName];
 				}
 
 				return null;

@@ -92,7 +92,7 @@ namespace BrariVan.Application.Framework.AOM
 
             isDisposed = true;
 
-            base.Dispose(true);
+            base.Dispose(disposing);
         }
 
         private void ReleaseResources()
