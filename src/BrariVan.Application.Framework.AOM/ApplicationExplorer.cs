@@ -88,10 +88,10 @@ namespace BrariVan.Application.Framework.AOM
             string commonCommandBarId = CommandBars.ConsoleIdentifier + ApplicationModule.CommandKeySeparator;
 
             // remove menu items shared by this application.                
-            string[] Keys = new string[Module.MenuItemsCommands.Keys.Count];
-            Module.MenuItemsCommands.Keys.CopyTo(Keys, 0);
+            string[] commandKeys = new string[Module.MenuItemsCommands.Keys.Count];
+            Module.MenuItemsCommands.Keys.CopyTo(commandKeys, 0);
 
-            foreach (string key in Keys)
+            foreach (string key in commandKeys)
             {
                 if (key.StartsWith(commonCommandBarId))
                 {
@@ -101,10 +101,10 @@ namespace BrariVan.Application.Framework.AOM
 
             // do the same for the menu item observers
             {
-                string[] Keys2 = new string[Module.MenuItemsCommandObservers.Keys.Count];
-                Module.MenuItemsCommandObservers.Keys.CopyTo(Keys2, 0);
+                string[] observerKeys = new string[Module.MenuItemsCommandObservers.Keys.Count];
+                Module.MenuItemsCommandObservers.Keys.CopyTo(observerKeys, 0);
 
-                foreach (string key in Keys2)
+                foreach (string key in observerKeys)
                 {
                     if (key.StartsWith(commonCommandBarId))
                     {

@@ -243,8 +243,8 @@ namespace BrariVan.Application.Framework.AOM
             if (bindingConfiguration != null)
             {
                 // iterate thru the configuration parameters (ArgumentBindings)
-                ConfigurationParametersDictionary params_ = bindingConfiguration.GetParameters();
-                foreach (ConfigurationParameter param in params_.Values)
+                ConfigurationParametersDictionary parameters = bindingConfiguration.GetParameters();
+                foreach (ConfigurationParameter param in parameters.Values)
                 {
                     CustomCommandArgumentBinding custBinding = CustomCommandArgumentBinding.LoadFromConfigParam(param);
                     customCommandArgumentBindings.Add(custBinding);

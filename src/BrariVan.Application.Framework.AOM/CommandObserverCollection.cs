@@ -23,36 +23,36 @@ namespace BrariVan.Application.Framework.AOM
         /// <param name="iObserver"><EM>ICommandObserver</EM> object to attach to command.</param>
         public void Add(ApplicationCommand command, ICommandObserver iObserver)
         {
-            CommandObserver cO = null;
+            CommandObserver commandObserver = null;
 
             if (ContainsKey(command.Name))
             {
-                cO = this[command.Name];
+                commandObserver = this[command.Name];
             }
             else
             {
-                cO = new CommandObserver(command);
-                this.Add(command.Name, cO);
+                commandObserver = new CommandObserver(command);
+                this.Add(command.Name, commandObserver);
             }
 
-            cO.Add(iObserver);
+            commandObserver.Add(iObserver);
         }
 
         public void Add(string commandKey, ApplicationCommand command, ICommandObserver iObserver)
         {
-            CommandObserver cO = null;
+            CommandObserver commandObserver = null;
 
             if (ContainsKey(commandKey))
             {
-                cO = this[commandKey];
+                commandObserver = this[commandKey];
             }
             else
             {
-                cO = new CommandObserver(command);
-                this.Add(commandKey, cO);
+                commandObserver = new CommandObserver(command);
+                this.Add(commandKey, commandObserver);
             }
 
-            cO.Add(iObserver);
+            commandObserver.Add(iObserver);
         }
 
         /// <summary>

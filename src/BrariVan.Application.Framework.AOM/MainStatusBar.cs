@@ -92,14 +92,14 @@ namespace BrariVan.Application.Framework.AOM
         {
             get
             {
-                StatusBarItem menuItem = null;
+                StatusBarItem statusBarItem = null;
 
                 if (_items.ContainsKey(name))
                 {
-                    menuItem = _items[name];
+                    statusBarItem = _items[name];
                 }
 
-                return menuItem;
+                return statusBarItem;
             }
         }
         /// <summary>
