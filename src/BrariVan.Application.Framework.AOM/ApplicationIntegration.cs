@@ -498,10 +498,10 @@ namespace BrariVan.Application.Framework.AOM
 			MainMenuBar mainMenu = (MainMenuBar)explorer.CommandBars[CommandBarName.MenuBar];
 
 			//Get the Help Menu
-			MenuBarItem helpMenu = mainMenu["Help"];
+			MenuBarItem helpMenu = mainMenu[MenuBarKeys.HelpMenu];
 
 			//Get the Help/About Menu Item
-			MenuBarItem helpAboutMenuItem = helpMenu["Help.About"];
+			MenuBarItem helpAboutMenuItem = helpMenu[MenuBarKeys.HelpAbout];
 
 			//Fake the click of the About Item
 			helpAboutMenuItem.Clicked(this, EventArgs.Empty);

@@ -198,8 +198,7 @@ namespace BrariVan.Application.Framework.AOM
         {
             System.Reflection.PropertyInfo propInfo = value.GetType().GetProperty(property);
             if (propInfo == null) return null;
-            Object propVal = propInfo.GetValue(value, null);
-            return propVal;
+            return propInfo.GetValue(value, null);
         }
 
         #endregion

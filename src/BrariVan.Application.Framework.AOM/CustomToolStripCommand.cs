@@ -284,11 +284,9 @@ namespace BrariVan.Application.Framework.AOM
             }
             
             // Let's start analyzing the parms for {}
-            string cParms = Parameters;            
-            
             // Split the parms on the '{'
             char[] delim = { '{' };
-            string[] parts = cParms.Split(delim);
+            string[] parts = Parameters.Split(delim);
             if (parts.Length < 2)
             {
                 return Parameters;

@@ -23,17 +23,11 @@ namespace BrariVan.Application.Framework.AOM
         {
             get
             {
-                CustomToolStripCommand customCommand;
-
                 if(!this.Contains(name))  
                 { 
-                    CommandErrorCode errorCode = CommandErrorCode.CommandNotFound;
-                    object[] errorParameters = new object[1];
-                    errorParameters[0] = name;
-                    throw new CommandException(errorCode, errorParameters);
+                    throw new CommandException(CommandErrorCode.CommandNotFound, name);
                 }
-                customCommand = base[name];
-                return customCommand;
+                return base[name];
             }
         }
         #endregion

@@ -45,11 +45,10 @@ namespace BrariVan.Application.Framework.AOM
             {
                 return false;
             }
-            IEditor editorToRemove = editor;
             bool removeResult = base.Remove(editor);
             if (removeResult && EditorRemoved != null)
             {
-                this.EditorRemoved(this, new EditorEventArgs(editorToRemove));
+                this.EditorRemoved(this, new EditorEventArgs(editor));
             }
             return removeResult;
         }

@@ -8,7 +8,7 @@ namespace BrariVan.Application.Framework.AOM
 {
     public class EntitySearchItem
     {
-        private int _helpContextId = 11;	
+        private int _helpContextId = DefaultSearchHelpContextId;	
         public const int DefaultSearchHelpContextId = 11;
         private ArrayList _hiddenFields = new ArrayList();
         private bool _showNewButtonOnEntitySearchDialog = true;

@@ -32,11 +32,10 @@ namespace BrariVan.Application.Framework.AOM
             {
                 return false;
             }
-            IExplorer explorerToRemove = explorer;
             bool removeResult = base.Remove(explorer);
             if (removeResult && ExplorerRemoved != null)
             {
-                this.ExplorerRemoved(this, new ExplorerEventArgs(explorerToRemove));
+                this.ExplorerRemoved(this, new ExplorerEventArgs(explorer));
             }
             return removeResult;
         }

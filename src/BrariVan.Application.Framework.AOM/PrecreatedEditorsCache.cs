@@ -56,7 +56,7 @@ namespace BrariVan.Application.Framework.AOM
 
                     if (_precreationCache.ContainsKey(editorType))
                     {
-                        editorCollection = (PrecreatedEditorCollection)_precreationCache[editorType];
+                        editorCollection = _precreationCache[editorType];
                         alreadyExists = true;
                         editorsCountToCreate = (editorCollection.MaximumSize - editorCollection.Count);
                     }
@@ -129,7 +129,7 @@ namespace BrariVan.Application.Framework.AOM
                 {
                     if (_precreationCache.ContainsKey(editorType))
                     {
-                        PrecreatedEditorCollection editorCollection = (PrecreatedEditorCollection)_precreationCache[editorType];
+                        PrecreatedEditorCollection editorCollection = _precreationCache[editorType];
                         if (editorCollection.Count > 0)
                         {
                             IEditor editor = editorCollection[0];

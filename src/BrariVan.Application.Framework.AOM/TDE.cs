@@ -568,7 +568,7 @@ namespace BrariVan.Application.Framework.AOM
 						previousActiveExplorer.WindowName.Equals(newActiveExplorer.WindowName) == false && 
 						previousActiveExplorer.CommandBars.ParentForm == newActiveExplorer.CommandBars.ParentForm)
 					{
-						((IWindow)previousActiveExplorer).Deactivate(true);
+						previousActiveExplorer.Deactivate(true);
 						Explorers.Remove(previousActiveExplorer);
 					}
 
@@ -580,7 +580,7 @@ namespace BrariVan.Application.Framework.AOM
 							Explorers.Add(newActiveExplorer);
 						}
 
-						((IWindow)newActiveExplorer).Activate(true);
+						newActiveExplorer.Activate(true);
 					}
 
 
@@ -644,13 +644,13 @@ namespace BrariVan.Application.Framework.AOM
 
 				if (previousActiveEditor != null)
 				{
-					((IWindow)previousActiveEditor).Deactivate();
+					previousActiveEditor.Deactivate();
 				}
 
 
 				if (newActiveEditor != null)
 				{
-					((IWindow)newActiveEditor).Activate();
+					newActiveEditor.Activate();
 				}
 
                 
@@ -975,12 +975,12 @@ namespace BrariVan.Application.Framework.AOM
             return;
         }
 
-        BrariVan.Framework.ErrorHandling.BaseException etException = exception as BrariVan.Framework.ErrorHandling.BaseException;
+        BrariVan.Framework.ErrorHandling.BaseException baseException = exception as BrariVan.Framework.ErrorHandling.BaseException;
 
-        if (etException == null)
-            etException = new ApplicationErrorException(exception, ErrorCode.UnknownError);
+        if (baseException == null)
+            baseException = new ApplicationErrorException(exception, ErrorCode.UnknownError);
 
-        using (ExceptionDialog exceptionDialog = new ExceptionDialog(etException))
+        using (ExceptionDialog exceptionDialog = new ExceptionDialog(baseException))
         {
             exceptionDialog.ShowDialog();
         }
@@ -1029,12 +1029,12 @@ namespace BrariVan.Application.Framework.AOM
             return;
         }
 
-        BrariVan.Framework.ErrorHandling.BaseException etException = exception as BrariVan.Framework.ErrorHandling.BaseException;
+        BrariVan.Framework.ErrorHandling.BaseException baseException = exception as BrariVan.Framework.ErrorHandling.BaseException;
         
-        if (etException == null)
-            etException = new ApplicationErrorException(exception, ErrorCode.UnknownError);
+        if (baseException == null)
+            baseException = new ApplicationErrorException(exception, ErrorCode.UnknownError);
         
-        using (ExceptionDialog exceptionDialog = new ExceptionDialog(etException, errorCode, parameters))
+        using (ExceptionDialog exceptionDialog = new ExceptionDialog(baseException, errorCode, parameters))
         {
             exceptionDialog.ShowDialog();
         }

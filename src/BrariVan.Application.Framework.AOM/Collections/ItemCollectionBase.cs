@@ -17,7 +17,6 @@ namespace BrariVan.Application.Framework.AOM
         /// </summary>
         public ItemCollectionBase()
         {
-            Parent = _parent;
         }
 
         /// <summary>

@@ -148,7 +148,7 @@ namespace BrariVan.Application.Framework.AOM
 		{
 			set
 			{
-				this.Text = this.Text = TDE.MessageDialogTextPrefix + value;
+				this.Text = TDE.MessageDialogTextPrefix + value;
 			}
 		}
 
