@@ -11,7 +11,7 @@ using Xunit;
 namespace BrariVan.Application.Framework.AOM.Tests
 {
     /// <summary>
-    /// Jobs 2, 3, 9, 11, 16, 17, 18 and 23: add-ins loaded from the configuration store, run, localized and saved.
+    /// Add-ins loaded from the configuration store, run, localized and saved.
     /// </summary>
     public class AddInTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 namespace BrariVan.Application.Framework.AOM.Tests
 {
     /// <summary>
-    /// Job 27: the framework's registries and collections with their events.
+    /// The framework's registries and collections with their events.
     /// </summary>
     public class CollectionTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 namespace BrariVan.Application.Framework.AOM.Tests
 {
     /// <summary>
-    /// Jobs 13 and 29: menu, tool, status and navigation bars, the console's bar collection, application items.
+    /// Menu, tool, status and navigation bars, the console's bar collection, application items.
     /// </summary>
     public class CommandBarTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 namespace BrariVan.Application.Framework.AOM.Tests
 {
     /// <summary>
-    /// Job 14: module commands, their handlers, observers and associated items.
+    /// Module commands, their handlers, observers and associated items.
     /// </summary>
     public class CommandTests
     {

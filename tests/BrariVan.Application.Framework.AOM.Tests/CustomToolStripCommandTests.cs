@@ -10,7 +10,7 @@ using Xunit;
 namespace BrariVan.Application.Framework.AOM.Tests
 {
     /// <summary>
-    /// Job 15: custom tool-strip commands launching programs and addresses with bindings from the active module's entity.
+    /// Custom tool-strip commands launching programs and addresses with bindings from the active module's entity.
     /// </summary>
     public class CustomToolStripCommandTests
     {

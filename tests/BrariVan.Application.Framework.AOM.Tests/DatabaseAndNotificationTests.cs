@@ -13,7 +13,7 @@ using Xunit;
 namespace BrariVan.Application.Framework.AOM.Tests
 {
     /// <summary>
-    /// Jobs 21 and 22: e-mail notifications, and the shared and add-in database sessions on PostgreSQL.
+    /// E-mail notifications, and the shared and add-in database sessions on PostgreSQL.
     /// </summary>
     public class DatabaseAndNotificationTests
     {

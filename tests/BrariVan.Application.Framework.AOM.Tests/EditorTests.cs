@@ -9,7 +9,7 @@ using Xunit;
 namespace BrariVan.Application.Framework.AOM.Tests
 {
     /// <summary>
-    /// Jobs 6, 7 and 24: editors opened by entities, application exit, pre-created editors.
+    /// Editors opened by entities, application exit, pre-created editors.
     /// </summary>
     public class EditorTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace BrariVan.Application.Framework.AOM.Tests
 {
     /// <summary>
-    /// Job 10: the error dialog, its details, clipboard and support-site links.
+    /// The error dialog, its details, clipboard and support-site links.
     /// </summary>
     public class ErrorDialogTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 namespace BrariVan.Application.Framework.AOM.Tests
 {
     /// <summary>
-    /// Jobs 5 and 18: explorers opened from the navigation bar, and the integration facade.
+    /// Explorers opened from the navigation bar, and the integration facade.
     /// </summary>
     public class ExplorerTests
     {

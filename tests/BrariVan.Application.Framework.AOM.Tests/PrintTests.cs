@@ -10,7 +10,7 @@ using Xunit;
 namespace BrariVan.Application.Framework.AOM.Tests
 {
     /// <summary>
-    /// Job 12: printing a text document page by page, on the machine's default (cups-pdf) printer.
+    /// Printing a text document page by page, on the machine's default (cups-pdf) printer.
     /// </summary>
     public class PrintTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 namespace BrariVan.Application.Framework.AOM.Tests
 {
     /// <summary>
-    /// Jobs 4, 19 and 20: the user's session, licence queries and authorization through TDE.
+    /// The user's session, licence queries and authorization through TDE.
     /// </summary>
     public class ServiceTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace BrariVan.Application.Framework.AOM.Tests
 {
     /// <summary>
-    /// Jobs 8, 25, 26 and 28: restart, application cache, product and deployment facts, tech-preference notice.
+    /// Restart, application cache, product and deployment facts, tech-preference notice.
     /// </summary>
     public class TdeTests
     {
